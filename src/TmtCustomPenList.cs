@@ -180,15 +180,10 @@ namespace SymeTro
         {
             get
             {
-                String name = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                // The CodeBase URI is turned into a local path first. For example, app.exe reads
+                // and writes app.xml in the same folder.
+                String name = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath;
                 name = Path.GetDirectoryName(name) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(name) + ".xml";
-                // Stripping this prefix turns the directory of the CodeBase URI back into a local
-                // path. For example, app.exe reads and writes app.xml in the same folder.
-                String NativePathPrefix = "file:\\";
-                if (name.StartsWith(NativePathPrefix))
-                {
-                    name = name.Substring(NativePathPrefix.Length);
-                }
                 return name;
             }
         }
