@@ -783,8 +783,8 @@ namespace SymeTro
 				"GIF 文件(*.gif)    |*.gif";
 			if ( fd.ShowDialog() == DialogResult.OK )
 			{
-				// The canvas is cleared before loading. If loading fails, a blank bitmap of client
-				// size is drawn instead.
+				// The canvas is cleared before loading. If loading fails, a transparent bitmap of
+				// client size is drawn instead, so the canvas stays blank.
 				this.Clear();
 				Image fileImage;
 				try
@@ -798,7 +798,7 @@ namespace SymeTro
 						MessageBoxButtons.OK, 
 						MessageBoxIcon.Hand, 
 						MessageBoxDefaultButton.Button1);
-					fileImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+					fileImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 				}
 				int dx = 0;
 				int dy = 0;
