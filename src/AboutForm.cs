@@ -40,9 +40,9 @@ namespace SymeTro
             // 
             this.bOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.bOK.Location = new System.Drawing.Point(165, 245);
+            this.bOK.Location = new System.Drawing.Point(165, 242);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(72, 20);
+            this.bOK.Size = new System.Drawing.Size(72, 23);
             this.bOK.TabIndex = 1;
             this.bOK.Text = "OK";
             // 

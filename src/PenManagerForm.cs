@@ -70,15 +70,15 @@ namespace SymeTro
             this.lbPens.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.lbPens.Location = new System.Drawing.Point(3, 3);
             this.lbPens.Name = "lbPens";
-            this.lbPens.Size = new System.Drawing.Size(234, 210);
+            this.lbPens.Size = new System.Drawing.Size(234, 207);
             this.lbPens.TabIndex = 1;
             // 
             // bEdit
             // 
             this.bEdit.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-            this.bEdit.Location = new System.Drawing.Point(3, 219);
+            this.bEdit.Location = new System.Drawing.Point(3, 216);
             this.bEdit.Name = "bEdit";
-            this.bEdit.Size = new System.Drawing.Size(72, 20);
+            this.bEdit.Size = new System.Drawing.Size(72, 23);
             this.bEdit.TabIndex = 2;
             this.bEdit.Text = "编辑    ";
             this.bEdit.Click += new System.EventHandler(this.bEdit_Click);
@@ -86,9 +86,9 @@ namespace SymeTro
             // bRemove
             // 
             this.bRemove.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-            this.bRemove.Location = new System.Drawing.Point(81, 219);
+            this.bRemove.Location = new System.Drawing.Point(81, 216);
             this.bRemove.Name = "bRemove";
-            this.bRemove.Size = new System.Drawing.Size(72, 20);
+            this.bRemove.Size = new System.Drawing.Size(72, 23);
             this.bRemove.TabIndex = 3;
             this.bRemove.Text = "删除    ";
             this.bRemove.Click += new System.EventHandler(this.bRemove_Click);
@@ -97,9 +97,9 @@ namespace SymeTro
             // 
             this.bOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.bOK.Location = new System.Drawing.Point(165, 245);
+            this.bOK.Location = new System.Drawing.Point(165, 242);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(72, 20);
+            this.bOK.Size = new System.Drawing.Size(72, 23);
             this.bOK.TabIndex = 4;
             this.bOK.Text = "OK";
             // 

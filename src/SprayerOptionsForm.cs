@@ -97,9 +97,9 @@ namespace SymeTro
             // 
             this.bCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Location = new System.Drawing.Point(165, 245);
+            this.bCancel.Location = new System.Drawing.Point(165, 242);
             this.bCancel.Name = "bCancel";
-            this.bCancel.Size = new System.Drawing.Size(72, 20);
+            this.bCancel.Size = new System.Drawing.Size(72, 23);
             this.bCancel.TabIndex = 2;
             this.bCancel.Text = "取消    ";
             // 
@@ -107,9 +107,9 @@ namespace SymeTro
             // 
             this.bOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.bOK.Location = new System.Drawing.Point(87, 245);
+            this.bOK.Location = new System.Drawing.Point(87, 242);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(72, 20);
+            this.bOK.Size = new System.Drawing.Size(72, 23);
             this.bOK.TabIndex = 3;
             this.bOK.Text = "OK";
             // 
