@@ -99,10 +99,9 @@ namespace SymeTro
                             break;
                         case "PEN":
                             TmtCustomPen aPen = new TmtCustomPen();
-                            // These attribute names must match the ones Save writes, character for
-                            // character, including the spacing. Otherwise every pen falls back to
-                            // the defaults below.
-                            t = f.GetAttribute("名称  ");
+                            // These attribute names must match the ones Save writes. Otherwise every
+                            // pen falls back to the defaults below.
+                            t = f.GetAttribute("名称");
                             if (t == null)
                             {
                                 // The number is Count + 1 at the time this pen is read, so the
@@ -114,7 +113,7 @@ namespace SymeTro
                             {
                                 aPen.Name = t;
                             }
-                            t = f.GetAttribute("宽度   ");
+                            t = f.GetAttribute("宽度");
                             if (t != null)
                             {
                                 aPen.Width = Int32.Parse(t);
@@ -123,7 +122,7 @@ namespace SymeTro
                             {
                                 aPen.Width = 3;
                             }
-                            t = f.GetAttribute("颜色   ");
+                            t = f.GetAttribute("颜色");
                             if (t != null)
                             {
                                 // The colour is stored as the ToArgb integer, alpha included, and
@@ -161,9 +160,9 @@ namespace SymeTro
             for (int i = 0; i < this.Count; i++)
             {
                 f.WriteStartElement("PEN");
-                f.WriteAttributeString("名称  ", this[i].Name);
-                f.WriteAttributeString("宽度   ", this[i].Width.ToString());
-                f.WriteAttributeString("颜色   ", this[i].Color.ToArgb().ToString());
+                f.WriteAttributeString("名称", this[i].Name);
+                f.WriteAttributeString("宽度", this[i].Width.ToString());
+                f.WriteAttributeString("颜色", this[i].Color.ToArgb().ToString());
                 f.WriteEndElement();
             }
             f.WriteEndElement();
