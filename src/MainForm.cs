@@ -446,8 +446,8 @@ namespace SymeTro
 			this.imG = Graphics.FromImage(this.im);
 			this.imG.Clear(Color.White);
 
-			// The strip uses the form's outer size, not the client size.
-			this.BottomArea = new Rectangle(0, Height - 20, Width, 20);
+			// The strip lies at the bottom of the client area.
+			this.BottomArea = new Rectangle(0, ClientSize.Height - 20, ClientSize.Width, 20);
 			// Tall screens get the smaller font size.
 			int s = (Height > 400) ? 5 : 7;
 			this.toolFont = new Font(FontFamily.GenericSansSerif, s, FontStyle.Regular);
@@ -691,11 +691,11 @@ namespace SymeTro
 			int w = Width / 60;
 			Graphics g = CreateGraphics();
 			g.DrawImage(im, 0, 0);
-			g.DrawRectangle(new Pen(Color.Black), 0, Height - w - 1, w, w);
-			g.FillRectangle(new SolidBrush(currentColor), 0, Height - w, w, w);
+			g.DrawRectangle(new Pen(Color.Black), 0, ClientSize.Height - w - 1, w, w);
+			g.FillRectangle(new SolidBrush(currentColor), 0, ClientSize.Height - w, w, w);
 			String s = CurrentToolString;
 			SizeF sz = g.MeasureString(s, toolFont);
-			g.DrawString(s, toolFont, toolBrush, w + 3, Height - sz.Height - 1);
+			g.DrawString(s, toolFont, toolBrush, w + 3, ClientSize.Height - sz.Height - 1);
 			g.Dispose();
 		}
 
