@@ -19,6 +19,7 @@ namespace SymeTro
         private System.ComponentModel.IContainer components;
 
         private System.Windows.Forms.MainMenu mainMenu1;
+        private System.Windows.Forms.MenuItem miOK;
         private System.Windows.Forms.Panel panelColorDemoContainer;
         private System.Windows.Forms.Panel panelRed;
         private System.Windows.Forms.Label labelRed;
@@ -59,6 +60,7 @@ namespace SymeTro
         private void InitializeComponent()
         {
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
+            this.miOK = new System.Windows.Forms.MenuItem();
             this.panelColorDemoContainer = new System.Windows.Forms.Panel();
             this.panelColorDemo = new System.Windows.Forms.Panel();
             this.labelDemo = new System.Windows.Forms.Label();
@@ -81,6 +83,15 @@ namespace SymeTro
             this.panelGreen.SuspendLayout();
             this.panelBlue.SuspendLayout();
             this.SuspendLayout();
+            // 
+            // mainMenu1
+            // 
+            this.mainMenu1.MenuItems.Add(this.miOK);
+            // 
+            // miOK
+            // 
+            this.miOK.Text = "OK";
+            this.miOK.Click += new System.EventHandler(this.miOK_Click);
             // 
             // panelColorDemoContainer
             // 
@@ -336,6 +347,11 @@ namespace SymeTro
                 }
             }
             gr.Dispose();
+        }
+
+        private void miOK_Click(object sender, System.EventArgs e)
+        {
+            this.DialogResult = DialogResult.OK;
         }
 
         private void ColorSelectorForm_Load(object sender, System.EventArgs e)
