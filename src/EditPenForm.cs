@@ -177,7 +177,7 @@ namespace SymeTro
             // 
             this.bSelectColor.Location = new System.Drawing.Point(66, 126);
             this.bSelectColor.Name = "bSelectColor";
-            this.bSelectColor.Size = new System.Drawing.Size(90, 20);
+            this.bSelectColor.Size = new System.Drawing.Size(90, 23);
             this.bSelectColor.TabIndex = 8;
             this.bSelectColor.Text = "选择颜色        ";
             this.bSelectColor.Click += new System.EventHandler(this.bSelectColor_Click);
@@ -186,9 +186,9 @@ namespace SymeTro
             // 
             this.bCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Location = new System.Drawing.Point(165, 245);
+            this.bCancel.Location = new System.Drawing.Point(165, 242);
             this.bCancel.Name = "bCancel";
-            this.bCancel.Size = new System.Drawing.Size(72, 20);
+            this.bCancel.Size = new System.Drawing.Size(72, 23);
             this.bCancel.TabIndex = 9;
             this.bCancel.Text = "取消    ";
             // 
@@ -196,9 +196,9 @@ namespace SymeTro
             // 
             this.bOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.bOK.Location = new System.Drawing.Point(87, 245);
+            this.bOK.Location = new System.Drawing.Point(87, 242);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(72, 20);
+            this.bOK.Size = new System.Drawing.Size(72, 23);
             this.bOK.TabIndex = 10;
             this.bOK.Text = "OK";
             // 
