@@ -41,6 +41,41 @@ namespace SymeTro.Tests
         }
 
         [Fact]
+        public void StripShowsTheSwatchAtTheBottomOfTheClientArea()
+        {
+            using (Ui ui = new Ui())
+            {
+                ui.Invalidate();
+                Assert.Equal(Blue, ui.Screen(1, ui.ClientSize.Height - 2).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PenEditorTakesTheRgbColourOnOkOnly()
+        {
+            using (Ui ui = new Ui())
+            {
+                foreach (bool ok in new[] { false, true })
+                {
+                    Ui.Answer("EditPenForm", f =>
+                    {
+                        Ui.Find<TextBox>(f, t => t.Name == "eName").Text = ok.ToString();
+                        Ui.Press(f, "选择颜色");
+                    });
+                    Ui.Answer("ColorSelectorForm", f =>
+                    {
+                        Ui.Find<TrackBar>(f, t => t.Name == "trackBarRed").Value = 200;
+                        if (ok) f.Menu.MenuItems[0].PerformClick(); else f.Close();
+                    });
+                    Ui.Answer("EditPenForm", f => Ui.Press(f, "OK"));
+                    ui.Click("保存当前画笔");
+                }
+                Assert.Equal(Blue, ui.Pens[0].Color.ToArgb());
+                Assert.Equal(Color.FromArgb(200, 0, 255).ToArgb(), ui.Pens[1].Color.ToArgb());
+            }
+        }
+
+        [Fact]
         public void PenStrokeGoesIntoTheBuffer()
         {
             using (Ui ui = new Ui())
