@@ -13,8 +13,7 @@ namespace SymeTro.Tests
 
         static string Temp(string name)
         {
-            string path = Path.Combine(Path.GetTempPath(), "symetro-" + Guid.NewGuid().ToString("N") + name);
-            return path;
+            return Path.Combine(Path.GetTempPath(), "symetro-" + Guid.NewGuid().ToString("N") + name);
         }
 
         static string ImageFile(int width, int height, Color color)
