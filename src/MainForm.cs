@@ -492,8 +492,12 @@ namespace SymeTro
 					b.Dispose(); g.Dispose();
 					break;
 				case MT_Tool.COLOR_PICKER:
-                    // The color is read from the back buffer, not from the screen.
-                    this.currentColor = im.GetPixel(e.X, e.Y);
+                    // The color is read from the back buffer, not from the screen. Points outside
+                    // the buffer keep the last color.
+                    if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
+                    {
+                        this.currentColor = im.GetPixel(e.X, e.Y);
+                    }
 					break;
 				case MT_Tool.SPRAYER:
 					this.startX = e.X;
@@ -545,7 +549,10 @@ namespace SymeTro
 					}
 					break;
 				case MT_Tool.COLOR_PICKER:
-					this.currentColor = im.GetPixel(e.X, e.Y);
+					if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
+					{
+						this.currentColor = im.GetPixel(e.X, e.Y);
+					}
 					break;
 				case MT_Tool.SPRAYER:
 					// While the sprayer is held, moves only update the position. The timer sprays
@@ -569,7 +576,10 @@ namespace SymeTro
 					isPainting = false;
 					break;
 				case MT_Tool.COLOR_PICKER:
-					this.currentColor = im.GetPixel(e.X, e.Y);
+					if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
+					{
+						this.currentColor = im.GetPixel(e.X, e.Y);
+					}
 					// Only the bottom strip is invalidated, which is enough to refresh the color
 					// swatch and the tool label.
 					this.Invalidate(BottomArea);
@@ -849,6 +859,7 @@ namespace SymeTro
 				imG.DrawImage(fileImage, new Rectangle(dx, dy, width, height), new Rectangle(0, 0, fileImage.Width, fileImage.Height), GraphicsUnit.Pixel);
 				g.DrawImage(fileImage, new Rectangle(dx, dy, width, height), new Rectangle(0, 0, fileImage.Width, fileImage.Height), GraphicsUnit.Pixel);
 				g.Dispose();
+				fileImage.Dispose();
 			}
 		}
 

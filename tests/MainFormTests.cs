@@ -141,6 +141,9 @@ namespace SymeTro.Tests
                 ui.Click("颜色拾取器");
                 ui.Stroke(75, 60, 75, 60);
                 Assert.Equal("颜色拾取器: #FF0000", ui.Status);
+                // A point past the back buffer, as on an enlarged window, keeps the colour.
+                ui.Stroke(300, 300, 300, 300);
+                Assert.Equal("颜色拾取器: #FF0000", ui.Status);
             }
         }
 
