@@ -342,8 +342,11 @@ namespace SymeTro
             {
                 for (j = 0; j < 9; j++)
                 {
-                    gr.FillRectangle(new SolidBrush(Color.FromArgb(i * 127, (j/3) * 127, (j%3) *127)), 
-                        j * squareSide, top + i * squareSide, squareSide, squareSide);
+                    using (SolidBrush brush = new SolidBrush(Color.FromArgb(i * 127, (j/3) * 127, (j%3) *127)))
+                    {
+                        gr.FillRectangle(brush, 
+                            j * squareSide, top + i * squareSide, squareSide, squareSide);
+                    }
                 }
             }
             gr.Dispose();
@@ -361,7 +364,7 @@ namespace SymeTro
 
         private void panelPalette_MouseUp(Object sender, MouseEventArgs me)
         {
-            int top = this.labelPalette.Top + this.labelPalette.Height;
+            int top = this.labelPalette.Top + this.labelPalette.Height+2;
             int squareSide = this.Width / 9;
             if (me.X <= 0 || me.X >= squareSide * 9)
             {

@@ -47,6 +47,7 @@ namespace SymeTro
             {
                 this.pColor.BackColor = f.Color;
             }
+            f.Dispose();
         }
 
         private void EditPenForm_Closing(Object sender, CancelEventArgs e)

@@ -969,8 +969,10 @@ namespace SymeTro
 		private void menuItem6_Click_1(object sender, System.EventArgs e)
 		{
 			ColorSelectorForm cs = new ColorSelectorForm(this.currentColor);
-			cs.ShowDialog();
-			this.SetColor(cs.Color);
+			if ( cs.ShowDialog() == DialogResult.OK )
+			{
+				this.SetColor(cs.Color);
+			}
 		}
 
 		/// <summary>

@@ -119,11 +119,11 @@ namespace SymeTro.Tests
                 {
                     // Row 2, column 6 of the palette is (254, 254, 0).
                     Label palette = Ui.Find<Label>(f, l => l.Name == "labelPalette");
-                    int side = f.Width / 9, top = palette.Bottom;
+                    int side = f.Width / 9, top = palette.Bottom + 2;
                     typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                         .Invoke(f, new object[] { new MouseEventArgs(MouseButtons.Left, 1, side * 6 + 1, top + side * 2 + 1, 0) });
                     Assert.Equal(254, Ui.Find<TrackBar>(f, t => t.Name == "trackBarGreen").Value);
-                    f.Close();
+                    f.Menu.MenuItems[0].PerformClick();
                 });
                 ui.Click("红绿蓝选择...");
                 Assert.Equal("画笔: 3px, #FEFE00", ui.Status);
