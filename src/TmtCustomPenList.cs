@@ -78,67 +78,73 @@ namespace SymeTro
             }
             f.XmlResolver = null;
             String t;
-            while (f.Read())
+            try
             {
-                if (f.NodeType == XmlNodeType.Element)
+                while (f.Read())
                 {
-                    switch (f.Name)
+                    if (f.NodeType == XmlNodeType.Element)
                     {
-                        // A missing Index attribute resets SaveFilter to 0. A non-numeric one
-                        // makes Int32.Parse throw.
-                        case "FILTERINDEX":
-                            t = f.GetAttribute("Index");
-                            if (t != null)
-                            {
-                                this.SaveFilter = Int32.Parse(t);
-                            }
-                            else
-                            {
-                                this.SaveFilter = 0;
-                            }
-                            break;
-                        case "PEN":
-                            TmtCustomPen aPen = new TmtCustomPen();
-                            // These attribute names must match the ones Save writes. Otherwise every
-                            // pen falls back to the defaults below.
-                            t = f.GetAttribute("名称");
-                            if (t == null)
-                            {
-                                // The number is Count + 1 at the time this pen is read, so the
-                                // first pen read into an empty list gets 1. Names are not checked
-                                // for duplicates here.
-                                aPen.Name = "我的画笔#   " + (this.Count + 1).ToString();
-                            }
-                            else
-                            {
-                                aPen.Name = t;
-                            }
-                            t = f.GetAttribute("宽度");
-                            if (t != null)
-                            {
-                                aPen.Width = Int32.Parse(t);
-                            }
-                            else
-                            {
-                                aPen.Width = 3;
-                            }
-                            t = f.GetAttribute("颜色");
-                            if (t != null)
-                            {
-                                // The colour is stored as the ToArgb integer, alpha included, and
-                                // FromArgb(int) restores all four channels.
-                                aPen.Color = Color.FromArgb(Int32.Parse(t));
-                            }
-                            else
-                            {
-                                aPen.Color = Color.FromArgb(255, 0, 0);
-                            }
-                            this.Add(aPen);
-                            break;
+                        switch (f.Name)
+                        {
+                            // A missing Index attribute resets SaveFilter to 0. A non-numeric one
+                            // makes Int32.Parse throw.
+                            case "FILTERINDEX":
+                                t = f.GetAttribute("Index");
+                                if (t != null)
+                                {
+                                    this.SaveFilter = Int32.Parse(t);
+                                }
+                                else
+                                {
+                                    this.SaveFilter = 0;
+                                }
+                                break;
+                            case "PEN":
+                                TmtCustomPen aPen = new TmtCustomPen();
+                                // These attribute names must match the ones Save writes. Otherwise every
+                                // pen falls back to the defaults below.
+                                t = f.GetAttribute("名称");
+                                if (t == null)
+                                {
+                                    // The number is Count + 1 at the time this pen is read, so the
+                                    // first pen read into an empty list gets 1. Names are not checked
+                                    // for duplicates here.
+                                    aPen.Name = "我的画笔#   " + (this.Count + 1).ToString();
+                                }
+                                else
+                                {
+                                    aPen.Name = t;
+                                }
+                                t = f.GetAttribute("宽度");
+                                if (t != null)
+                                {
+                                    aPen.Width = Int32.Parse(t);
+                                }
+                                else
+                                {
+                                    aPen.Width = 3;
+                                }
+                                t = f.GetAttribute("颜色");
+                                if (t != null)
+                                {
+                                    // The colour is stored as the ToArgb integer, alpha included, and
+                                    // FromArgb(int) restores all four channels.
+                                    aPen.Color = Color.FromArgb(Int32.Parse(t));
+                                }
+                                else
+                                {
+                                    aPen.Color = Color.FromArgb(255, 0, 0);
+                                }
+                                this.Add(aPen);
+                                break;
+                        }
                     }
                 }
             }
-            f.Close();
+            finally
+            {
+                f.Close();
+            }
         }
 
         /// <summary>
@@ -149,27 +155,33 @@ namespace SymeTro
         {
             XmlTextWriter f = new XmlTextWriter(this.FileName, Encoding.UTF8);
             f.Formatting = Formatting.Indented;
-            f.WriteStartDocument();
-            f.WriteComment("MiTo Team Paint 设置      ");
-            f.WriteStartElement("MTP");
-            f.WriteStartElement("FILTERINDEX");
-            f.WriteAttributeString("Index", this.SaveFilter.ToString());
-            f.WriteEndElement();
-
-            f.WriteStartElement("PENS");
-            for (int i = 0; i < this.Count; i++)
+            try
             {
-                f.WriteStartElement("PEN");
-                f.WriteAttributeString("名称", this[i].Name);
-                f.WriteAttributeString("宽度", this[i].Width.ToString());
-                f.WriteAttributeString("颜色", this[i].Color.ToArgb().ToString());
+                f.WriteStartDocument();
+                f.WriteComment("MiTo Team Paint 设置      ");
+                f.WriteStartElement("MTP");
+                f.WriteStartElement("FILTERINDEX");
+                f.WriteAttributeString("Index", this.SaveFilter.ToString());
                 f.WriteEndElement();
-            }
-            f.WriteEndElement();
-            f.WriteEndElement();
 
-            f.Flush();
-            f.Close();
+                f.WriteStartElement("PENS");
+                for (int i = 0; i < this.Count; i++)
+                {
+                    f.WriteStartElement("PEN");
+                    f.WriteAttributeString("名称", this[i].Name);
+                    f.WriteAttributeString("宽度", this[i].Width.ToString());
+                    f.WriteAttributeString("颜色", this[i].Color.ToArgb().ToString());
+                    f.WriteEndElement();
+                }
+                f.WriteEndElement();
+                f.WriteEndElement();
+
+                f.Flush();
+            }
+            finally
+            {
+                f.Close();
+            }
         }
 
         /// <summary>
