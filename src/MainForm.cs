@@ -148,14 +148,14 @@ namespace SymeTro
             // 
 
             this.menuItem19.Text = "载入图片        ";
-            this.menuItem19.Click += new System.EventHandler(this.menuItem19_Click);
+            this.menuItem19.Click += new System.EventHandler(this.miLoadImage_Click);
 
             // 
             // menuItem18
             // 
 
             this.menuItem18.Text = "保存图片        ";
-            this.menuItem18.Click += new System.EventHandler(this.menuItem18_Click_1);
+            this.menuItem18.Click += new System.EventHandler(this.miSaveImage_Click);
 
             // 
             // menuItem22
@@ -168,7 +168,7 @@ namespace SymeTro
             // 
 
             this.menuItem23.Text = "关于...   ";
-            this.menuItem23.Click += new System.EventHandler(this.menuItem23_Click);
+            this.menuItem23.Click += new System.EventHandler(this.miAbout_Click);
 
             // 
             // menuItem24
@@ -181,7 +181,7 @@ namespace SymeTro
             // 
 
             this.menuItem4.Text = "退出  ";
-            this.menuItem4.Click += new System.EventHandler(this.menuItem4_Click);
+            this.menuItem4.Click += new System.EventHandler(this.miExit_Click);
 
             // 
             // miDrawing
@@ -241,28 +241,28 @@ namespace SymeTro
             // 
 
             this.mi3px.Text = "3 px";
-            this.mi3px.Click += new System.EventHandler(this.menuItem6_Click);
+            this.mi3px.Click += new System.EventHandler(this.mi3px_Click);
 
             // 
             // mi5px
             // 
 
             this.mi5px.Text = "5 px";
-            this.mi5px.Click += new System.EventHandler(this.menuItem7_Click);
+            this.mi5px.Click += new System.EventHandler(this.mi5px_Click);
 
             // 
             // mi7px
             // 
 
             this.mi7px.Text = "7 px";
-            this.mi7px.Click += new System.EventHandler(this.menuItem8_Click);
+            this.mi7px.Click += new System.EventHandler(this.mi7px_Click);
 
             // 
             // mi10px
             // 
 
             this.mi10px.Text = "10 px";
-            this.mi10px.Click += new System.EventHandler(this.menuItem9_Click);
+            this.mi10px.Click += new System.EventHandler(this.mi10px_Click);
 
             // 
             // menuItem3
@@ -284,49 +284,49 @@ namespace SymeTro
             // 
 
             this.miWhite.Text = "白色   ";
-            this.miWhite.Click += new System.EventHandler(this.menuItem10_Click);
+            this.miWhite.Click += new System.EventHandler(this.miWhite_Click);
 
             // 
             // miBlack
             // 
 
             this.miBlack.Text = "黑色   ";
-            this.miBlack.Click += new System.EventHandler(this.menuItem11_Click);
+            this.miBlack.Click += new System.EventHandler(this.miBlack_Click);
 
             // 
             // miGreen
             // 
 
             this.miGreen.Text = "绿色   ";
-            this.miGreen.Click += new System.EventHandler(this.menuItem12_Click);
+            this.miGreen.Click += new System.EventHandler(this.miGreen_Click);
 
             // 
             // miBlue
             // 
 
             this.miBlue.Text = "蓝色  ";
-            this.miBlue.Click += new System.EventHandler(this.menuItem13_Click);
+            this.miBlue.Click += new System.EventHandler(this.miBlue_Click);
 
             // 
             // miRed
             // 
 
             this.miRed.Text = "红色 ";
-            this.miRed.Click += new System.EventHandler(this.menuItem14_Click);
+            this.miRed.Click += new System.EventHandler(this.miRed_Click);
 
             // 
             // miYellow
             // 
 
             this.miYellow.Text = "黄色    ";
-            this.miYellow.Click += new System.EventHandler(this.menuItem15_Click);
+            this.miYellow.Click += new System.EventHandler(this.miYellow_Click);
 
             // 
             // miBrown
             // 
 
             this.miBrown.Text = "棕色   ";
-            this.miBrown.Click += new System.EventHandler(this.menuItem16_Click);
+            this.miBrown.Click += new System.EventHandler(this.miBrown_Click);
 
             // 
             // menuItem5
@@ -339,7 +339,7 @@ namespace SymeTro
             // 
 
             this.menuItem6.Text = "红绿蓝选择...       ";
-            this.menuItem6.Click += new System.EventHandler(this.menuItem6_Click_1);
+            this.menuItem6.Click += new System.EventHandler(this.miRgbColor_Click);
 
             // 
             // menuItem8
@@ -603,7 +603,7 @@ namespace SymeTro
 			g.Dispose();
 		}
 
-		private void menuItem4_Click(object sender, System.EventArgs e)
+		private void miExit_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}
@@ -615,71 +615,71 @@ namespace SymeTro
 			this.mi1px.Checked = true;
 		}
 
-		private void menuItem6_Click(object sender, System.EventArgs e)
+		private void mi3px_Click(object sender, System.EventArgs e)
 		{
 			this.UnsetWidth();
 			this.penWidth = 3;
 			this.mi3px.Checked = true;
 		}
 
-		private void menuItem7_Click(object sender, System.EventArgs e)
+		private void mi5px_Click(object sender, System.EventArgs e)
 		{
 			this.UnsetWidth();
 			this.penWidth = 5;
 			this.mi5px.Checked = true;
 		}
 
-		private void menuItem8_Click(object sender, System.EventArgs e)
+		private void mi7px_Click(object sender, System.EventArgs e)
 		{
 			this.UnsetWidth();
 			this.penWidth = 7;
 			this.mi7px.Checked = true;
 		}
 
-		private void menuItem9_Click(object sender, System.EventArgs e)
+		private void mi10px_Click(object sender, System.EventArgs e)
 		{
 			this.UnsetWidth();
 			this.penWidth = 10;
 			this.mi10px.Checked = true;
 		}
 
-		private void menuItem10_Click(object sender, System.EventArgs e)
+		private void miWhite_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.White);
 			this.miWhite.Checked = true;
 		}
 
-		private void menuItem11_Click(object sender, System.EventArgs e)
+		private void miBlack_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Black);
 			this.miBlack.Checked = true;
 		}
 
-		private void menuItem12_Click(object sender, System.EventArgs e)
+		private void miGreen_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Green);
 			this.miGreen.Checked = true;
 		}
 
-		private void menuItem13_Click(object sender, System.EventArgs e)
+		private void miBlue_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Blue);
 			this.miBlue.Checked = true;
 		}
 
-		private void menuItem14_Click(object sender, System.EventArgs e)
+		private void miRed_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Red);
 			this.miRed.Checked = true;
 		}
 
-		private void menuItem15_Click(object sender, System.EventArgs e)
+		private void miYellow_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Yellow);
 			this.miYellow.Checked = true;
 		}
 
-		private void menuItem16_Click(object sender, System.EventArgs e)
+		private void miBrown_Click(object sender, System.EventArgs e)
 		{
 			this.SetColor(Color.Brown);
 			this.miBrown.Checked = true;
@@ -783,7 +783,7 @@ namespace SymeTro
 			}
 		}
 
-		private void menuItem19_Click(object sender, System.EventArgs e)
+		private void miLoadImage_Click(object sender, System.EventArgs e)
 		{
 			OpenFileDialog fd = new OpenFileDialog();
 			fd.Filter = "所有支持的格式              |*.png;*.bmp;*.gif;*.jpg;*.jpeg|" +
@@ -863,7 +863,7 @@ namespace SymeTro
 			}
 		}
 
-		private void menuItem18_Click_1(object sender, System.EventArgs e)
+		private void miSaveImage_Click(object sender, System.EventArgs e)
 		{
 			SaveFileDialog sfd = new SaveFileDialog();
 			sfd.Filter = "PNG 文件 (*.png)   |*.png|" +
@@ -925,7 +925,7 @@ namespace SymeTro
 			}
 		}
 
-		private void menuItem23_Click(object sender, System.EventArgs e)
+		private void miAbout_Click(object sender, System.EventArgs e)
 		{
 			AboutForm aboutForm = new AboutForm();
 			aboutForm.ShowDialog();
@@ -966,7 +966,7 @@ namespace SymeTro
 			miBrown.Checked = false;
 		}
 
-		private void menuItem6_Click_1(object sender, System.EventArgs e)
+		private void miRgbColor_Click(object sender, System.EventArgs e)
 		{
 			ColorSelectorForm cs = new ColorSelectorForm(this.currentColor);
 			if ( cs.ShowDialog() == DialogResult.OK )
