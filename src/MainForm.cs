@@ -15,9 +15,9 @@ namespace SymeTro
 
         private System.Windows.Forms.MainMenu mainMenu;
 		private System.Windows.Forms.MenuItem miDrawing;
-		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem menuItem3;
-		private System.Windows.Forms.MenuItem menuItem4;
+		private System.Windows.Forms.MenuItem miPenWidth;
+		private System.Windows.Forms.MenuItem miColor;
+		private System.Windows.Forms.MenuItem miExit;
 		private System.Windows.Forms.MenuItem mi1px;
 		private System.Windows.Forms.MenuItem mi3px;
 		private System.Windows.Forms.MenuItem mi5px;
@@ -30,22 +30,22 @@ namespace SymeTro
 		private System.Windows.Forms.MenuItem miRed;
 		private System.Windows.Forms.MenuItem miYellow;
 		private System.Windows.Forms.MenuItem miBrown;
-		private System.Windows.Forms.MenuItem menuItem17;
-		private System.Windows.Forms.MenuItem menuItem20;
-		private System.Windows.Forms.MenuItem menuItem19;
-		private System.Windows.Forms.MenuItem menuItem18;
-		private System.Windows.Forms.MenuItem menuItem21;
-		private System.Windows.Forms.MenuItem menuItem22;
-		private System.Windows.Forms.MenuItem menuItem23;
-		private System.Windows.Forms.MenuItem menuItem24;
-		private System.Windows.Forms.MenuItem menuItem5;
-		private System.Windows.Forms.MenuItem menuItem6;
+		private System.Windows.Forms.MenuItem miClear;
+		private System.Windows.Forms.MenuItem miFile;
+		private System.Windows.Forms.MenuItem miLoadImage;
+		private System.Windows.Forms.MenuItem miSaveImage;
+		private System.Windows.Forms.MenuItem miToolSeparator;
+		private System.Windows.Forms.MenuItem miAboutSeparator;
+		private System.Windows.Forms.MenuItem miAbout;
+		private System.Windows.Forms.MenuItem miExitSeparator;
+		private System.Windows.Forms.MenuItem miRgbSeparator;
+		private System.Windows.Forms.MenuItem miRgbColor;
 		private System.Windows.Forms.MenuItem miMyPens;
-		private System.Windows.Forms.MenuItem menuItem8;
+		private System.Windows.Forms.MenuItem miMyPensSeparator;
 		private System.Windows.Forms.MenuItem miRedisplay;
 		private System.Windows.Forms.MenuItem miCurrentTool;
 		private System.Windows.Forms.MenuItem miPen;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem miWidthSeparator;
 		private System.Windows.Forms.MenuItem miColorPicker;
 		private System.Windows.Forms.MenuItem miSprayer;
 		private System.Windows.Forms.Timer sprayerTimer;
@@ -86,24 +86,24 @@ namespace SymeTro
         private void InitializeComponent()
 		{
             this.mainMenu = new System.Windows.Forms.MainMenu();
-            this.menuItem20 = new System.Windows.Forms.MenuItem();
-            this.menuItem19 = new System.Windows.Forms.MenuItem();
-            this.menuItem18 = new System.Windows.Forms.MenuItem();
-            this.menuItem22 = new System.Windows.Forms.MenuItem();
-            this.menuItem23 = new System.Windows.Forms.MenuItem();
-            this.menuItem24 = new System.Windows.Forms.MenuItem();
-            this.menuItem4 = new System.Windows.Forms.MenuItem();
+            this.miFile = new System.Windows.Forms.MenuItem();
+            this.miLoadImage = new System.Windows.Forms.MenuItem();
+            this.miSaveImage = new System.Windows.Forms.MenuItem();
+            this.miAboutSeparator = new System.Windows.Forms.MenuItem();
+            this.miAbout = new System.Windows.Forms.MenuItem();
+            this.miExitSeparator = new System.Windows.Forms.MenuItem();
+            this.miExit = new System.Windows.Forms.MenuItem();
             this.miDrawing = new System.Windows.Forms.MenuItem();
-            this.menuItem17 = new System.Windows.Forms.MenuItem();
+            this.miClear = new System.Windows.Forms.MenuItem();
             this.miRedisplay = new System.Windows.Forms.MenuItem();
-            this.menuItem21 = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.miToolSeparator = new System.Windows.Forms.MenuItem();
+            this.miPenWidth = new System.Windows.Forms.MenuItem();
             this.mi1px = new System.Windows.Forms.MenuItem();
             this.mi3px = new System.Windows.Forms.MenuItem();
             this.mi5px = new System.Windows.Forms.MenuItem();
             this.mi7px = new System.Windows.Forms.MenuItem();
             this.mi10px = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.miColor = new System.Windows.Forms.MenuItem();
             this.miWhite = new System.Windows.Forms.MenuItem();
             this.miBlack = new System.Windows.Forms.MenuItem();
             this.miGreen = new System.Windows.Forms.MenuItem();
@@ -111,12 +111,12 @@ namespace SymeTro
             this.miRed = new System.Windows.Forms.MenuItem();
             this.miYellow = new System.Windows.Forms.MenuItem();
             this.miBrown = new System.Windows.Forms.MenuItem();
-            this.menuItem5 = new System.Windows.Forms.MenuItem();
-            this.menuItem6 = new System.Windows.Forms.MenuItem();
-            this.menuItem8 = new System.Windows.Forms.MenuItem();
+            this.miRgbSeparator = new System.Windows.Forms.MenuItem();
+            this.miRgbColor = new System.Windows.Forms.MenuItem();
+            this.miMyPensSeparator = new System.Windows.Forms.MenuItem();
             this.miMyPens = new System.Windows.Forms.MenuItem();
             this.miCurrentTool = new System.Windows.Forms.MenuItem();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.miWidthSeparator = new System.Windows.Forms.MenuItem();
             this.miPen = new System.Windows.Forms.MenuItem();
             this.miColorPicker = new System.Windows.Forms.MenuItem();
             this.miSprayer = new System.Windows.Forms.MenuItem();
@@ -128,82 +128,82 @@ namespace SymeTro
             // mainMenu
             // 
 
-            this.mainMenu.MenuItems.Add(this.menuItem20);
+            this.mainMenu.MenuItems.Add(this.miFile);
             this.mainMenu.MenuItems.Add(this.miDrawing);
 
             // 
-            // menuItem20
+            // miFile
             // 
 
-            this.menuItem20.MenuItems.Add(this.menuItem19);
-            this.menuItem20.MenuItems.Add(this.menuItem18);
-            this.menuItem20.MenuItems.Add(this.menuItem22);
-            this.menuItem20.MenuItems.Add(this.menuItem23);
-            this.menuItem20.MenuItems.Add(this.menuItem24);
-            this.menuItem20.MenuItems.Add(this.menuItem4);
-            this.menuItem20.Text = "文件  ";
+            this.miFile.MenuItems.Add(this.miLoadImage);
+            this.miFile.MenuItems.Add(this.miSaveImage);
+            this.miFile.MenuItems.Add(this.miAboutSeparator);
+            this.miFile.MenuItems.Add(this.miAbout);
+            this.miFile.MenuItems.Add(this.miExitSeparator);
+            this.miFile.MenuItems.Add(this.miExit);
+            this.miFile.Text = "文件  ";
 
             // 
-            // menuItem19
+            // miLoadImage
             // 
 
-            this.menuItem19.Text = "载入图片        ";
-            this.menuItem19.Click += new System.EventHandler(this.miLoadImage_Click);
+            this.miLoadImage.Text = "载入图片        ";
+            this.miLoadImage.Click += new System.EventHandler(this.miLoadImage_Click);
 
             // 
-            // menuItem18
+            // miSaveImage
             // 
 
-            this.menuItem18.Text = "保存图片        ";
-            this.menuItem18.Click += new System.EventHandler(this.miSaveImage_Click);
+            this.miSaveImage.Text = "保存图片        ";
+            this.miSaveImage.Click += new System.EventHandler(this.miSaveImage_Click);
 
             // 
-            // menuItem22
+            // miAboutSeparator
             // 
 
-            this.menuItem22.Text = "-";
+            this.miAboutSeparator.Text = "-";
 
             // 
-            // menuItem23
+            // miAbout
             // 
 
-            this.menuItem23.Text = "关于...   ";
-            this.menuItem23.Click += new System.EventHandler(this.miAbout_Click);
+            this.miAbout.Text = "关于...   ";
+            this.miAbout.Click += new System.EventHandler(this.miAbout_Click);
 
             // 
-            // menuItem24
+            // miExitSeparator
             // 
 
-            this.menuItem24.Text = "-";
+            this.miExitSeparator.Text = "-";
 
             // 
-            // menuItem4
+            // miExit
             // 
 
-            this.menuItem4.Text = "退出  ";
-            this.menuItem4.Click += new System.EventHandler(this.miExit_Click);
+            this.miExit.Text = "退出  ";
+            this.miExit.Click += new System.EventHandler(this.miExit_Click);
 
             // 
             // miDrawing
             // 
 
-            this.miDrawing.MenuItems.Add(this.menuItem17);
+            this.miDrawing.MenuItems.Add(this.miClear);
             this.miDrawing.MenuItems.Add(this.miRedisplay);
-            this.miDrawing.MenuItems.Add(this.menuItem21);
+            this.miDrawing.MenuItems.Add(this.miToolSeparator);
             this.miDrawing.MenuItems.Add(this.miCurrentTool);
-            this.miDrawing.MenuItems.Add(this.menuItem1);
-            this.miDrawing.MenuItems.Add(this.menuItem2);
-            this.miDrawing.MenuItems.Add(this.menuItem3);
-            this.miDrawing.MenuItems.Add(this.menuItem8);
+            this.miDrawing.MenuItems.Add(this.miWidthSeparator);
+            this.miDrawing.MenuItems.Add(this.miPenWidth);
+            this.miDrawing.MenuItems.Add(this.miColor);
+            this.miDrawing.MenuItems.Add(this.miMyPensSeparator);
             this.miDrawing.MenuItems.Add(this.miMyPens);
             this.miDrawing.Text = "绘画     ";
 
             // 
-            // menuItem17
+            // miClear
             // 
 
-            this.menuItem17.Text = "清除   ";
-            this.menuItem17.Click += new System.EventHandler(this.miClear_Click);
+            this.miClear.Text = "清除   ";
+            this.miClear.Click += new System.EventHandler(this.miClear_Click);
 
             // 
             // miRedisplay
@@ -213,21 +213,21 @@ namespace SymeTro
             this.miRedisplay.Click += new System.EventHandler(this.miRedisplay_Click);
 
             // 
-            // menuItem21
+            // miToolSeparator
             // 
 
-            this.menuItem21.Text = "-";
+            this.miToolSeparator.Text = "-";
 
             // 
-            // menuItem2
+            // miPenWidth
             // 
 
-            this.menuItem2.MenuItems.Add(this.mi1px);
-            this.menuItem2.MenuItems.Add(this.mi3px);
-            this.menuItem2.MenuItems.Add(this.mi5px);
-            this.menuItem2.MenuItems.Add(this.mi7px);
-            this.menuItem2.MenuItems.Add(this.mi10px);
-            this.menuItem2.Text = "画笔宽度     ";
+            this.miPenWidth.MenuItems.Add(this.mi1px);
+            this.miPenWidth.MenuItems.Add(this.mi3px);
+            this.miPenWidth.MenuItems.Add(this.mi5px);
+            this.miPenWidth.MenuItems.Add(this.mi7px);
+            this.miPenWidth.MenuItems.Add(this.mi10px);
+            this.miPenWidth.Text = "画笔宽度     ";
 
             // 
             // mi1px
@@ -265,19 +265,19 @@ namespace SymeTro
             this.mi10px.Click += new System.EventHandler(this.mi10px_Click);
 
             // 
-            // menuItem3
+            // miColor
             // 
 
-            this.menuItem3.MenuItems.Add(this.miWhite);
-            this.menuItem3.MenuItems.Add(this.miBlack);
-            this.menuItem3.MenuItems.Add(this.miGreen);
-            this.menuItem3.MenuItems.Add(this.miBlue);
-            this.menuItem3.MenuItems.Add(this.miRed);
-            this.menuItem3.MenuItems.Add(this.miYellow);
-            this.menuItem3.MenuItems.Add(this.miBrown);
-            this.menuItem3.MenuItems.Add(this.menuItem5);
-            this.menuItem3.MenuItems.Add(this.menuItem6);
-            this.menuItem3.Text = "颜色   ";
+            this.miColor.MenuItems.Add(this.miWhite);
+            this.miColor.MenuItems.Add(this.miBlack);
+            this.miColor.MenuItems.Add(this.miGreen);
+            this.miColor.MenuItems.Add(this.miBlue);
+            this.miColor.MenuItems.Add(this.miRed);
+            this.miColor.MenuItems.Add(this.miYellow);
+            this.miColor.MenuItems.Add(this.miBrown);
+            this.miColor.MenuItems.Add(this.miRgbSeparator);
+            this.miColor.MenuItems.Add(this.miRgbColor);
+            this.miColor.Text = "颜色   ";
 
             // 
             // miWhite
@@ -329,23 +329,23 @@ namespace SymeTro
             this.miBrown.Click += new System.EventHandler(this.miBrown_Click);
 
             // 
-            // menuItem5
+            // miRgbSeparator
             // 
 
-            this.menuItem5.Text = "-";
+            this.miRgbSeparator.Text = "-";
 
             // 
-            // menuItem6
+            // miRgbColor
             // 
 
-            this.menuItem6.Text = "红绿蓝选择...       ";
-            this.menuItem6.Click += new System.EventHandler(this.miRgbColor_Click);
+            this.miRgbColor.Text = "红绿蓝选择...       ";
+            this.miRgbColor.Click += new System.EventHandler(this.miRgbColor_Click);
 
             // 
-            // menuItem8
+            // miMyPensSeparator
             // 
 
-            this.menuItem8.Text = "-";
+            this.miMyPensSeparator.Text = "-";
 
             // 
             // miMyPens
@@ -363,10 +363,10 @@ namespace SymeTro
             this.miCurrentTool.Text = "当前工具        ";
 
             // 
-            // menuItem1
+            // miWidthSeparator
             // 
 
-            this.menuItem1.Text = "-";
+            this.miWidthSeparator.Text = "-";
 
             // 
             // miPen
