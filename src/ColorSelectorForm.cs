@@ -264,8 +264,8 @@ namespace SymeTro
             this.Name = "ColorSelectorForm";
             this.Text = "红绿蓝选择       ";
             this.Load += new System.EventHandler(this.ColorSelectorForm_Load);
-            this.Paint += new PaintEventHandler(this.panelPalette_Paint);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.panelPalette_MouseUp);
+            this.Paint += new PaintEventHandler(this.ColorSelectorForm_Paint);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.ColorSelectorForm_MouseUp);
             this.panelColorDemoContainer.ResumeLayout(false);
             this.panelRed.ResumeLayout(false);
             this.panelGreen.ResumeLayout(false);
@@ -328,7 +328,7 @@ namespace SymeTro
         /// The palette is 3 rows by 9 columns. The row gives red, column / 3 gives green and column
         /// % 3 gives blue, each as 0, 127 or 254. For example, row 1, column 5 is (127, 127, 254).
         /// </summary>
-        private void panelPalette_Paint(Object sender, PaintEventArgs pearg)
+        private void ColorSelectorForm_Paint(Object sender, PaintEventArgs pearg)
         {
             int squareSide, i, j;
             int top = this.labelPalette.Top + this.labelPalette.Height+2;
@@ -362,7 +362,7 @@ namespace SymeTro
 
         }
 
-        private void panelPalette_MouseUp(Object sender, MouseEventArgs me)
+        private void ColorSelectorForm_MouseUp(Object sender, MouseEventArgs me)
         {
             int top = this.labelPalette.Top + this.labelPalette.Height+2;
             int squareSide = this.Width / 9;

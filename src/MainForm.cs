@@ -407,11 +407,11 @@ namespace SymeTro
             this.Name = "MainForm";
             this.Text = "MiTo Team Paint";
             this.Load += new System.EventHandler(this.MainForm_Load);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.Form1_Paint);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseUp);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.MainForm_Paint);
             this.Closed += new System.EventHandler(this.MainForm_Closed);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseMove);
 
             this.ResumeLayout(false);
 
@@ -456,7 +456,7 @@ namespace SymeTro
 		#endregion
 
 		#region Event Handlers
-		private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void MainForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			switch (e.KeyCode)
 			{
@@ -474,7 +474,7 @@ namespace SymeTro
 		}
 		#endregion
 
-		private void Form1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void MainForm_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			switch ( CurrentTool )
 			{
@@ -512,7 +512,7 @@ namespace SymeTro
 			}
 		}
 
-		private void Form1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void MainForm_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			switch ( CurrentTool )
 			{
@@ -563,7 +563,7 @@ namespace SymeTro
 			}
 		}
 
-		private void Form1_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void MainForm_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			switch ( CurrentTool )
 			{
@@ -695,7 +695,7 @@ namespace SymeTro
 			this.Invalidate();
 		}
 
-		private void Form1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void MainForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			// The swatch side scales with the form width. A width of 240 gives a 4 px swatch.
 			int w = Width / 60;
