@@ -492,12 +492,7 @@ namespace SymeTro
 					b.Dispose(); g.Dispose();
 					break;
 				case MT_Tool.COLOR_PICKER:
-                    // The color is read from the back buffer, not from the screen. Points outside
-                    // the buffer keep the last color.
-                    if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
-                    {
-                        this.currentColor = im.GetPixel(e.X, e.Y);
-                    }
+					this.PickColor(e.X, e.Y);
 					break;
 				case MT_Tool.SPRAYER:
 					this.startX = e.X;
@@ -549,10 +544,7 @@ namespace SymeTro
 					}
 					break;
 				case MT_Tool.COLOR_PICKER:
-					if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
-					{
-						this.currentColor = im.GetPixel(e.X, e.Y);
-					}
+					this.PickColor(e.X, e.Y);
 					break;
 				case MT_Tool.SPRAYER:
 					// While the sprayer is held, moves only update the position. The timer sprays
@@ -576,10 +568,7 @@ namespace SymeTro
 					isPainting = false;
 					break;
 				case MT_Tool.COLOR_PICKER:
-					if ( new Rectangle(0, 0, im.Width, im.Height).Contains(e.X, e.Y) )
-					{
-						this.currentColor = im.GetPixel(e.X, e.Y);
-					}
+					this.PickColor(e.X, e.Y);
 					// Only the bottom strip is invalidated, which is enough to refresh the color
 					// swatch and the tool label.
 					this.Invalidate(BottomArea);
@@ -589,6 +578,18 @@ namespace SymeTro
 					this.startY = e.Y;
 					this.sprayerTimer.Enabled = false;
 					break;
+			}
+		}
+
+		/// <summary>
+		/// The color is read from the back buffer, not from the screen. Points outside the buffer
+		/// keep the last color.
+		/// </summary>
+		private void PickColor(int x, int y)
+		{
+			if ( new Rectangle(0, 0, im.Width, im.Height).Contains(x, y) )
+			{
+				this.currentColor = im.GetPixel(x, y);
 			}
 		}
 
